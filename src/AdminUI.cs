@@ -220,8 +220,8 @@ namespace SolviDor
             configureTab.DeliveryReport.Email = string.Empty;
             configureTab.DeliveryReport.Configurable = true;
             configureTab.LandetroFm.Domain = "faxmaker.com";
-            configureTab.Format.Resolution = (int)FaxResolution.eResolution.eStandard;
-            configureTab.Format.Priority = (int)FaxPriority.ePriority.eMedium;
+            configureTab.Format.Resolution = (int)FaxResolution.eResolution.Normal;
+            configureTab.Format.Priority = (int)FaxPriority.ePriority.Normal;
             configureTab.Format.BillingCode = string.Empty;
             configureTab.CoverPage.bCoverPageEnabled = true;
             configureTab.CoverPage.CoverPage = string.Empty;
