@@ -55,9 +55,9 @@ namespace SolviDor
                             int cnt = 0;
                             foreach (SearchResult result in results)
                             {
-                                // Post-increment against ">" lets 51 results through (cnt 0..50)
-                                // before breaking, and skipped entries still count toward the cap.
-                                if (cnt++ > searcher.PageSize)
+                                // At most PageSize results are read; skipped entries still count
+                                // toward the cap.
+                                if (++cnt > searcher.PageSize)
                                 {
                                     break;
                                 }

@@ -300,8 +300,8 @@ namespace SolviDor
         }
 
         /// <summary>
-        /// Suggestions need at least 3 characters. The text is lowercased so that local matches are
-        /// compared case-insensitively.
+        /// Suggestions need at least 3 characters of the entry after the last ';'. The text is
+        /// lowercased so that local matches are compared case-insensitively.
         /// </summary>
         public bool txtRecipient_Search(Request curRequest, out Form responseForm, ref bool sendChangesOnly)
         {
@@ -310,6 +310,7 @@ namespace SolviDor
             ConfigureTab tabConfig = (ConfigureTab)pProfile.Tab["configure"];
 
             string sRecipient = ((TextBox)ControlsNode["txtRecipient"]).Text.ToLower();
+            sRecipient = sRecipient.Substring(sRecipient.LastIndexOf(';') + 1).Trim();
             if (string.IsNullOrEmpty(sRecipient) || (sRecipient.Length < 3))
             {
 
