@@ -80,18 +80,22 @@ namespace Host
             ui.OpenProfile(profileName);
 
             var window = new System.Windows.Forms.Form { Width = 820, Height = 620 };
-            var toolbar = new ToolStrip();
-            var newName = new ToolStripTextBox { ToolTipText = "Save As name" };
-            toolbar.Items.Add("Save", null, (s, e) => ui.SaveProfile(profileName, profileName));
-            toolbar.Items.Add(new ToolStripSeparator());
-            toolbar.Items.Add(newName);
-            toolbar.Items.Add("Save As", null, (s, e) =>
+            var toolbar = new FlowLayoutPanel { Dock = DockStyle.Top, AutoSize = true };
+            var newName = new System.Windows.Forms.TextBox { Width = 120 };
+            Action<string, Action> button = (text, click) =>
+            {
+                var b = new Button { Text = text, AutoSize = true };
+                b.Click += (s, e) => click();
+                toolbar.Controls.Add(b);
+            };
+            button("Save", () => ui.SaveProfile(profileName, profileName));
+            toolbar.Controls.Add(newName);
+            button("Save As", () =>
             {
                 if (ui.SaveProfile(newName.Text, profileName))
                     profileName = newName.Text;
             });
-            toolbar.Items.Add(new ToolStripSeparator());
-            toolbar.Items.Add("Reset", null, (s, e) => ui.ResetProfile(profileName));
+            button("Reset", () => ui.ResetProfile(profileName));
             var timer = new Timer { Interval = 200, Enabled = true };
             timer.Tick += (s, e) => window.Text = "Console - profile " + profileName + (ui.Dirty ? " (changed)" : "");
 

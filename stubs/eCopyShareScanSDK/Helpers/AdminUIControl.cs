@@ -15,10 +15,32 @@ namespace eCopyShareScanSDK.Helpers
 
         public ProfilesManager ProfilesManager { get; private set; }
 
+        private bool _dirty;
+
         /// <summary>
-        /// The screen holds changes not saved yet.
+        /// The screen holds changes not saved yet. Console side: whenever it is set, the console
+        /// shows the screen anew, its property grids read from their objects again.
         /// </summary>
-        public bool Dirty { get; set; }
+        public bool Dirty
+        {
+            get { return _dirty; }
+            set
+            {
+                _dirty = value;
+                Reshow(this);
+            }
+        }
+
+        private static void Reshow(System.Windows.Forms.Control parent)
+        {
+            foreach (System.Windows.Forms.Control child in parent.Controls)
+            {
+                if (child is PropertyGrid)
+                    child.Refresh();
+                else
+                    Reshow(child);
+            }
+        }
 
         protected void LogException(Exception exception)
         {
