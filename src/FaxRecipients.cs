@@ -118,7 +118,7 @@ namespace SolviDor
         {
             var serializer = new XmlSerializer(typeof(FaxRecipient));
             // An empty element has no end tag, so after stepping past it there is nothing more to
-            // read.
+            // read; otherwise the end tag is read after the recipients.
             var wasEmpty = reader.IsEmptyElement;
             reader.Read();
             if (wasEmpty)
@@ -132,6 +132,7 @@ namespace SolviDor
                 Add(recipient.ToString(), recipient);
                 reader.MoveToContent();
             }
+            reader.ReadEndElement();
         }
 
         public void WriteXml(XmlWriter writer)

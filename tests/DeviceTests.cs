@@ -143,9 +143,12 @@ namespace SolviDor.Tests
         public void SenderSearchListsAtMostTenEarlierSendersAndLeavingRejectsAMalformedOne()
         {
             var session = Start();
+            AddRecipient(session, "Ann", "Lee", "5551234");
             for (var i = 0; i < 12; i++)
                 session.Comm.Database.AddSender("sender" + i + "@example.com");
             session.Comm.Database.AddSender("other@example.com");
+
+            session = new DeviceSession("Office");
 
             session.Type("txtFrom", "SEND");
             session.Press("txtFrom_Search");
