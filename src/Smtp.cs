@@ -52,7 +52,7 @@ namespace SolviDor
         /// </summary>
         public bool Send(FaxFields fields, List<FaxRecipient> recipients, string from, string subject, string coverNote, string documentName)
         {
-            if (string.IsNullOrEmpty(documentName) || !File.Exists(documentName))
+            if (!File.Exists(documentName))
                 return Fail(Resources.SmtpErrFaxNotFound, null);
 
             if (string.IsNullOrEmpty(_config.LandetroFm.Domain))
