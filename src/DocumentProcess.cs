@@ -55,9 +55,9 @@ namespace SolviDor
                     bSent = smtp.Send(mainForm.Fields, recipients, from, subject, coverNote, documentName);
                     if (!bSent)
                     {
-                        // The glossary message is prefixed to the mail error so the device shows
-                        // both.
-                        ManagerComm.LastError = Glossary.GetString(@"$ProcessDocErr") + smtp.LastError;
+                        // The glossary message, filled with the process type and the document's
+                        // name, is set apart from the mail error so the device shows both.
+                        ManagerComm.LastError = string.Format(Glossary.GetString(@"$ProcessDocErr"), docProcessType, documentName) + ": " + smtp.LastError;
                     }
                     break;
                 }

@@ -231,13 +231,15 @@ namespace SolviDor.Tests
         public void NextRefusesNoRecipientsAndReportsAMailServerThatIsNotThere()
         {
             var session = Start(tab => tab.Smtp.Port = MailSink.ClosedPort());
-            session.Scan(_data.File("scan.pdf", "%PDF-1.4 scan"));
+            var scan = _data.File("scan.pdf", "%PDF-1.4 scan");
+            session.Scan(scan);
             Assert.False(session.Press("next_Click"));
             Assert.Equal(Resources.ValidRecipientEmpty, session.Comm.LastError);
 
             session.Type("txtRecipient", "5559876");
             Assert.False(session.Press("next_Click"));
-            Assert.Equal(Resources.ProcessDocErr + Resources.SmtpErrSend, session.Comm.LastError);
+            Assert.Equal("There was a problem processing the document file of type kmProcessAsOnePDF with the name "
+                + scan + ": " + Resources.SmtpErrSend, session.Comm.LastError);
         }
 
         [Fact]
