@@ -204,8 +204,9 @@ namespace eCopyShareScanSDK
                 {
                     var connector = _mediator.GetType().Assembly;
                     var file = Path.Combine(Path.GetDirectoryName(connector.Location), "Forms", id + ".xml");
-                    var type = connector.GetType(XDocument.Load(file).Root.Attribute("class").Value, true);
-                    using (var reader = File.OpenText(file))
+                    var definition = XDocument.Load(file);
+                    var type = connector.GetType(definition.Root.Attribute("class").Value, true);
+                    using (var reader = definition.CreateReader())
                         form = (Form)new XmlSerializer(type).Deserialize(reader);
                     form.Mediator = _mediator;
                     _forms[id] = form;
