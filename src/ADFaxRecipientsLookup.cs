@@ -55,9 +55,9 @@ namespace SolviDor
                             int cnt = 0;
                             foreach (SearchResult result in results)
                             {
-                                // At most PageSize results are read; skipped entries still count
-                                // toward the cap.
-                                if (++cnt > searcher.PageSize)
+                                // At most PageSize recipients are yielded; skipped entries do not
+                                // count toward the cap.
+                                if (cnt >= searcher.PageSize)
                                 {
                                     break;
                                 }
@@ -97,6 +97,7 @@ namespace SolviDor
                                     // Load can fetch the object directly.
                                     string guid = "<GUID=" + Utils.HexToString((Array)result.Properties["objectGUID"][0]) + ">";
                                     _recipientsGuids[recipient.ToString()] = guid;
+                                    cnt++;
                                     // Only entries that carry an objectGUID are yielded, so every
                                     // returned recipient has a cache entry for later lookup.
                                     yield return recipient;

@@ -296,6 +296,7 @@ namespace SolviDor
                 this.propertyGrid.SelectedObject = apg;
                 this.Dirty = true;
             }
+            af.Dispose();
         }
 
         /// <summary>

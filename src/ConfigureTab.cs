@@ -28,7 +28,7 @@ namespace SolviDor
             [XmlAttribute("Username")]
             public string Username;
             /// <summary>
-            /// Stored as a plain XML attribute, exactly as given.
+            /// Stored as given: AdminUI.SaveProfile hands it in encrypted, and Smtp decrypts it.
             /// </summary>
             [XmlAttribute("Password")]
             public string Password;

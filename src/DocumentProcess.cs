@@ -26,11 +26,12 @@ namespace SolviDor
                     var recipients = new List<FaxRecipient>();
                     var recipientsField = ((TextBox)mainForm.ControlsNode[FormConstants.idTxtRecipients]).Text;
                     var it = recipientsField;
-                    // Both ';' and ',' separate entries, so "a;b,c" gives three items; a trailing
-                    // ';' yields an empty last item that still goes through lookup.
-                    var faxnumbers = it.Split(new[] { ';', ',' });
-                    foreach (var number in faxnumbers)
+                    // Both ';' and ',' separate entries, so "a;b,c" gives three items; empty entries
+                    // are dropped and each entry is trimmed before lookup.
+                    var faxnumbers = it.Split(new[] { ';', ',' }, StringSplitOptions.RemoveEmptyEntries);
+                    foreach (var entry in faxnumbers)
                     {
+                        var number = entry.Trim();
                         // Lookup order is directory first, then the local address book, and
                         // finally the raw text is used as a fax number.
                         var recip = ssComm.ADFaxRecipients.FindADRecipient(number);
@@ -40,7 +41,7 @@ namespace SolviDor
                             if (recip == null)
                             {
                                 // Unmatched text becomes a recipient whose only field is the fax
-                                // number, with no trimming.
+                                // number.
                                 recip = new FaxRecipient {FaxNumber = number};
                             }
                         }

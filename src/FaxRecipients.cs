@@ -187,9 +187,13 @@ namespace SolviDor
             }
             else
             {
-                // This branch runs only when the old letter has no list, so the indexer throws.
-                _recipLookup[oldstartChar].Remove(oldRecip);
-                _recipLookup[oldstartChar].Add(newRecip);
+                // The old letter has no list, so there is nothing to remove; the new recipient is
+                // filed under its own letter.
+                if (!_recipLookup.ContainsKey(newstartChar))
+                {
+                    _recipLookup.Add(newstartChar, new List<FaxRecipient>());
+                }
+                _recipLookup[newstartChar].Add(newRecip);
             }
         }
 

@@ -309,7 +309,7 @@ namespace SolviDor
             Profile pProfile = (Profile)mediator.DeviceProfile;
             ConfigureTab tabConfig = (ConfigureTab)pProfile.Tab["configure"];
 
-            string sRecipient = ((TextBox)ControlsNode["txtRecipient"]).Text.ToLower();
+            string sRecipient = ((TextBox)ControlsNode["txtRecipient"]).Text.ToLowerInvariant();
             sRecipient = sRecipient.Substring(sRecipient.LastIndexOf(';') + 1).Trim();
             if (string.IsNullOrEmpty(sRecipient) || (sRecipient.Length < 3))
             {

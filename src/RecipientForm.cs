@@ -33,8 +33,8 @@ namespace SolviDor
 
             // add new contact
             FaxRecipient recip = null;
-            // An exception in here is only traced, so execution falls through and still appends
-            // the recipient to the previous form.
+            // An exception in here is traced and, like a failed add, leaves the user on an error
+            // with no form returned.
             try
             {
                 recip = new FaxRecipient();
@@ -57,6 +57,9 @@ namespace SolviDor
             catch (Exception ex)
             {
                 System.Diagnostics.Trace.WriteLine("ERROR, Recipient::OkClick, Exception:" + ex.Message, "SolviDor");
+                ssComm.LastError = Glossary.GetString(@"$RecipientAddFailed");
+                responseForm = null;
+                return false;
             }
 
             // The second indexer argument is passed as true; the form looked up from the request

@@ -94,6 +94,13 @@ namespace SolviDor.Tests
             session.Type("txtRecipient", "an");
             session.Press("txtRecipient_Search");
             Assert.Empty(Suggestions(session, "txtRecipient"));
+
+            // an edited entry whose old first letter has no list is filed under its new one
+            Assert.True(session.Comm.Database.EditRecipient(new FaxRecipient { FirstName = "Zed", FaxNumber = "5551111" },
+                                                            new FaxRecipient { FirstName = "Amy", FaxNumber = "5552222" }));
+            session.Type("txtRecipient", "amy");
+            session.Press("txtRecipient_Search");
+            Assert.Equal(new[] { "Amy <5552222>" }, Suggestions(session, "txtRecipient"));
         }
 
         [Fact]
@@ -220,6 +227,11 @@ namespace SolviDor.Tests
                 Assert.Contains("\n::N\nSee attached", mail);
                 Assert.Contains("filename=scan.pdf", mail);
                 Assert.Contains(Convert.ToBase64String(Encoding.ASCII.GetBytes("%PDF-1.4 scan")), mail);
+
+                // spaces after a separator, a doubled one and a trailing one
+                session.Type("txtRecipient", "5559876; Ann Lee <5551234>;;");
+                Assert.True(session.Press("next_Click"), session.Comm.LastError);
+                Assert.Equal(new[] { "5559876@faxmaker.com", "5551234@faxmaker.com" }, sink.Recipients.Skip(2));
 
                 session.Type("txtFrom", "cle");
                 session.Press("txtFrom_Search");
