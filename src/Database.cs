@@ -18,7 +18,7 @@ namespace SolviDor
     {
         private DBElements _dbElements;
         private string _dbPath = string.Empty;
-        private Mutex _muxtexLock = new Mutex();
+        private Mutex _mutexLock = new Mutex();
         FaxRecipientsLookup _recipLookup = new FaxRecipientsLookup();
 
         public Database()
@@ -181,7 +181,7 @@ namespace SolviDor
             try
             {
                 // WaitOne sits inside try, so the finally block always calls ReleaseMutex.
-                _muxtexLock.WaitOne();
+                _mutexLock.WaitOne();
 
                 _dbElements = null;
                 System.Diagnostics.Trace.WriteLine("INFO, Database::ReadDb...", "SolviDor");
@@ -200,7 +200,7 @@ namespace SolviDor
             }
             finally
             {
-                _muxtexLock.ReleaseMutex();
+                _mutexLock.ReleaseMutex();
             }
             if (null != _dbElements)
                 return true;
@@ -217,13 +217,13 @@ namespace SolviDor
             bool bStatus = false;
             try
             {
-                _muxtexLock.WaitOne();
+                _mutexLock.WaitOne();
 
                 System.Diagnostics.Trace.WriteLine("INFO, Database::WriteDb...", "SolviDor");
                 using (TextWriter writer = new StreamWriter(_dbPath))
                 {
-                    XmlSerializer deserializer = new XmlSerializer(typeof(DBElements));
-                    deserializer.Serialize(writer, _dbElements);
+                    XmlSerializer serializer = new XmlSerializer(typeof(DBElements));
+                    serializer.Serialize(writer, _dbElements);
                     bStatus = true;
                 }
                 System.Diagnostics.Trace.WriteLine("INFO, Database::WriteDb...OK", "SolviDor");
@@ -235,7 +235,7 @@ namespace SolviDor
             }
             finally
             {
-                _muxtexLock.ReleaseMutex();
+                _mutexLock.ReleaseMutex();
             }
             return bStatus;
         }
