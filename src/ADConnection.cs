@@ -75,22 +75,22 @@ namespace SolviDor
             return GetDirectoryEntry("GC", path);
         }
 
-        public static DirectoryEntry GetDirectoryEntry(string protcol)
+        public static DirectoryEntry GetDirectoryEntry(string protocol)
         {
-            return GetDirectoryEntry(protcol, string.Empty);
+            return GetDirectoryEntry(protocol, string.Empty);
         }
 
-        public static DirectoryEntry GetDirectoryEntry(string protcol, string path)
+        public static DirectoryEntry GetDirectoryEntry(string protocol, string path)
         {
             try 
             {
                 if (string.IsNullOrEmpty(path))
                 {
-                    return new DirectoryEntry(string.Format("{0}:", protcol));
+                    return new DirectoryEntry(string.Format("{0}:", protocol));
                 }
                 else
                 {
-                    return new DirectoryEntry(string.Format("{0}://{1}", protcol, path));
+                    return new DirectoryEntry(string.Format("{0}://{1}", protocol, path));
                 }
             }
             catch (Exception e) 
@@ -98,11 +98,11 @@ namespace SolviDor
                 string err;
                 if (string.IsNullOrEmpty(path))
                 {
-                    err = string.Format("Cannot create DirectoryEntry [protocol: {0}]", protcol);
+                    err = string.Format("Cannot create DirectoryEntry [protocol: {0}]", protocol);
                 }
                 else
                 {
-                    err = string.Format("Cannot create DirectoryEntry [protocol: {0}, path: {1}]", protcol, path);
+                    err = string.Format("Cannot create DirectoryEntry [protocol: {0}, path: {1}]", protocol, path);
                 }
 
                 Trace.WriteLine("ERROR, ADConnection::GetDirectoryEntry, " + err + " - " + e.Message, "SolviDor");

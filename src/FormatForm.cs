@@ -26,23 +26,23 @@ namespace SolviDor
             {
                 // Validation runs before any field is copied, so a bad time keeps the user on this
                 // form with the error set.
-                TextBox txtSchduledTime = (TextBox)ControlsNode["txtScheduledTime"];
-                if (!string.IsNullOrEmpty(txtSchduledTime.Text))
+                TextBox txtScheduledTime = (TextBox)ControlsNode["txtScheduledTime"];
+                if (!string.IsNullOrEmpty(txtScheduledTime.Text))
                 {
                     // Accepts 0–23 hours with optional leading zero, e.g. "9:05", "09:05:30",
                     // "23:59"; "24:00" and "9:5" fail.
                     Regex r = new Regex(@"^(20|21|22|23|[01]\d|\d)(:[0-5]\d)(:[0-5]\d)?$");
-                    Match m = r.Match(txtSchduledTime.Text);
+                    Match m = r.Match(txtScheduledTime.Text);
                     if (m.Success)
                     {
                         // Group 3 is the optional seconds part; "9:05" becomes "9:05:00" so the
                         // stored time always has seconds.
                         if (string.IsNullOrEmpty(m.Groups[3].Value))
-                            txtSchduledTime.Text += ":00"; //Add second to the time.
+                            txtScheduledTime.Text += ":00"; //Add second to the time.
                     }
                     else
                     {
-                        mediator.LastError = string.Format(Glossary.GetString("$ValidScheduledTime"), txtSchduledTime.Text);
+                        mediator.LastError = string.Format(Glossary.GetString("$ValidScheduledTime"), txtScheduledTime.Text);
                         responseForm = this;
                         sendChangesOnly = false;
                         return false;

@@ -67,16 +67,16 @@ namespace SolviDor
             var prevForm = ssComm.FormsManager[curRequest.Target, true];
             try
             {
-                var recipi = (TextBox)prevForm.ControlsNode[FormConstants.idTxtRecipients];
+                var txtRecipients = (TextBox)prevForm.ControlsNode[FormConstants.idTxtRecipients];
                 // Adds a separator only when the field is non-empty and does not already end in
                 // ';', so entries never run together.
-                if (!String.IsNullOrEmpty(recipi.Text) && recipi.Text[recipi.Text.Length - 1] != ';')
+                if (!String.IsNullOrEmpty(txtRecipients.Text) && txtRecipients.Text[txtRecipients.Text.Length - 1] != ';')
                 {
-                    recipi.Text += ";";
+                    txtRecipients.Text += ";";
                 }
                 // Appends the recipient's display text, e.g. "Ann Lee <555 1234>;"; this text is
                 // what DocumentProcess later splits and looks up.
-                recipi.Text += recip + ";";
+                txtRecipients.Text += recip + ";";
             }
             catch (Exception ex)
             {
