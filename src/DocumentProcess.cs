@@ -25,10 +25,9 @@ namespace SolviDor
 
                     var recipients = new List<FaxRecipient>();
                     var recipientsField = ((TextBox)mainForm.ControlsNode[FormConstants.idTxtRecipients]).Text;
-                    var it = recipientsField;
                     // Both ';' and ',' separate entries, so "a;b,c" gives three items; empty entries
                     // are dropped and each entry is trimmed before lookup.
-                    var faxnumbers = it.Split(new[] { ';', ',' }, StringSplitOptions.RemoveEmptyEntries);
+                    var faxnumbers = recipientsField.Split(new[] { ';', ',' }, StringSplitOptions.RemoveEmptyEntries);
                     foreach (var entry in faxnumbers)
                     {
                         var number = entry.Trim();

@@ -20,7 +20,7 @@ namespace SolviDor
 			ref bool sendChangesOnly)
 		{
 			SSManagerComm mediator = (SSManagerComm) Mediator;
-			responseForm = (Form) mediator.FormsManager
+			responseForm = mediator.FormsManager
 				[curRequest.Target, true];
 
 			responseForm.Refresh = BoolOptions.False;
