@@ -313,7 +313,7 @@ namespace SolviDor
                 var email = e.ChangedItem.Value as string;
                 if (!string.IsNullOrEmpty(email))
                 {
-                    if (!Smtp.ValideteEmail(email))
+                    if (!Smtp.ValidateEmail(email))
                     {
                         System.Windows.Forms.MessageBox.Show(Resources.ValidEmail, Resources.Error,
                                                              System.Windows.Forms.MessageBoxButtons.OK,

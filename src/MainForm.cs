@@ -153,7 +153,7 @@ namespace SolviDor
             try
             {
                 TextBox txtFrom = (TextBox)ControlsNode["txtFrom"];
-                if (!Smtp.ValideteEmail(txtFrom.Text))
+                if (!Smtp.ValidateEmail(txtFrom.Text))
                 {
                     mediator.LastError = Glossary.GetString("$ValidDeliveryEmail");
                     responseForm = null;
@@ -281,7 +281,7 @@ namespace SolviDor
                 TextBox txtFrom = (TextBox)ControlsNode["txtFrom"];
 
                 string sSender = txtFrom.Text;
-                if (!Smtp.ValideteEmail(sSender))
+                if (!Smtp.ValidateEmail(sSender))
                 {
                     txtFrom.Text = string.Empty;  //clear the txtFrom
                     SSManagerComm mediator = (SSManagerComm)Mediator;

@@ -32,7 +32,7 @@ namespace SolviDor
         /// <summary>
         /// True for one well-formed address or several separated by ';'.
         /// </summary>
-        public static bool ValideteEmail(string email)
+        public static bool ValidateEmail(string email)
         {
             if (string.IsNullOrEmpty(email))
                 return false;

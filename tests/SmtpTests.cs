@@ -35,9 +35,9 @@ namespace SolviDor.Tests
         [InlineData("ops@example", false)]
         [InlineData("", false)]
         [InlineData(null, false)]
-        public void ValideteEmailTakesOneOrSeveralWellFormedAddresses(string email, bool valid)
+        public void ValidateEmailTakesOneOrSeveralWellFormedAddresses(string email, bool valid)
         {
-            Assert.Equal(valid, SolviDor.Smtp.ValideteEmail(email));
+            Assert.Equal(valid, SolviDor.Smtp.ValidateEmail(email));
         }
 
         [Fact]
