@@ -36,10 +36,9 @@ namespace SolviDor
         public const string idDlgFormat = "format";
         public const string idCmbResolution = @"cmbResolution";
         /// <summary>
-        /// Spelled "cmd" though it sits with the combo-box ids; the string must match the form as
-        /// it stands.
+        /// The combo box's id is spelled "cmd"; the string must match the form as it stands.
         /// </summary>
-        public const string idCmdPriority = @"cmdPriority";
+        public const string idCmbPriority = @"cmdPriority";
         public const string idTxtBillingCode = @"txtBillingCode";
         public const string idTxtCoverPage = @"txtCoverPage";
         
