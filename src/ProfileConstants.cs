@@ -27,7 +27,7 @@ namespace SolviDor
         public const string SmtpUsernameAttrib = @"Username";
         public const string SmtpPasswordAttrib = @"Password";
 
-        //DeliveryReoport Configuration
+        //DeliveryReport Configuration
         public const string DelRepElement = @"DeliveryReport";
         public const string DelRepEmailAttrib = @"Email";
         public const string DelRepConfigurableAttrib = @"Configurable";
